@@ -1,0 +1,10 @@
+namespace Lorvolin.Scheduler.Setting
+{
+    /// <summary>
+    /// Setting that carries a month value.
+    /// </summary>
+    public interface IFixMonthSchedulerSetting :ISchedulerSetting
+    {
+        int Month { get; set; }
+    }
+}

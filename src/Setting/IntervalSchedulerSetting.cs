@@ -1,0 +1,31 @@
+using System;
+
+namespace Lorvolin.Scheduler.Setting
+{
+    /// <summary>
+    /// Fires after Interval, plus any days needed to reach an allowed weekday.
+    /// </summary>
+    public class IntervalSchedulerSetting : IIntervalSchedulerSetting
+    {
+        public TimeSpan Interval { get; set; }
+
+        public Week NotAllowWeeks { get; set; }
+        
+        public IntervalSchedulerSetting(Week notAllowWeeks)
+        {
+            NotAllowWeeks = notAllowWeeks;
+        }
+
+        public TimeSpan CalculateNext()
+        {
+            DateTime now = DateTime.Now;
+            int nowWeekValue = (int)now.DayOfWeek;
+            WeekManager manager = new WeekManager(NotAllowWeeks);
+            // Today's day number is used as a lookup key, not as a flag.
+            int calDays = manager.CalculateDays((Week)nowWeekValue);
+            // Example: with Interval at 1 hour and today excluded but tomorrow allowed, the result
+            // is 1 day 1 hour.
+            return Interval.Add(new TimeSpan(calDays, 0, 0, 0));
+        }
+    }
+}
