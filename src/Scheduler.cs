@@ -36,28 +36,28 @@ namespace Lorvolin.Scheduler
         
         public void Start(IList<ISchedulerSetting> settings)
         {
-            Settings = settings;
-            // Only a stopped scheduler can start. Otherwise an exception is thrown, though
-            // Settings has already been replaced.
+            // Only a stopped scheduler can start. Otherwise an exception is thrown and Settings
+            // stays as it was.
             if (Status != SchedulerStatus.Stopped)
                 throw new Exception(string.Format(
                     "can not start the scheduler because the current status of Scheduler is {0}. ",Status));
+            Settings = settings;
             _workThread = new Thread(doWork);
-            _workThread.Start();
-            // Status is set after the thread starts, so the worker may briefly see Stopped.
+            // Status is set before the thread starts, so the worker never sees Stopped.
             Status = SchedulerStatus.Running;
+            _workThread.Start();
         }
         public void Start(ITaskManager taskManager,IList<ISchedulerSetting> setting,bool isSyncRunTask)
         {
-            TaskManager = taskManager;
-            Settings = setting;
-            IsSyncRunTask = isSyncRunTask;
             if (Status != SchedulerStatus.Stopped)
                 throw new Exception(string.Format(
                     "can not start the scheduler because the current status of Scheduler is {0}. ", Status));
+            TaskManager = taskManager;
+            Settings = setting;
+            IsSyncRunTask = isSyncRunTask;
             _workThread = new Thread(doWork);
-            _workThread.Start();
             Status = SchedulerStatus.Running;
+            _workThread.Start();
         }
         public void Stop()
         {

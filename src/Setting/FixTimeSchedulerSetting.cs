@@ -46,18 +46,15 @@ namespace Lorvolin.Scheduler.Setting
             WeekManager manager = new WeekManager(NotAllowWeeks);
             // The day number from DayOfWeek is used here as a lookup key, not as a flag.
             int calDays = manager.CalculateDays((Week)nowWeekValue);
-            // Today is allowed, but if today's time has already passed, the run moves to at least
-            // tomorrow.
+            // Today is allowed, but if today's time has already passed, the run moves to the next
+            // allowed weekday from tomorrow on.
             if (calDays == 0)
             {
                 if (target > now)
                     return target - now;
                 else
-                    calDays++;
+                    calDays = 1 + manager.CalculateDays((Week)((nowWeekValue + 1) % 7));
             }
-            // Example: it is Friday 20:00, the target is 08:00 and Saturday is excluded. Today has
-            // passed, so calDays is 1, giving 12 hours. Saturday itself is never checked at this
-            // point.
             return target.AddDays(calDays) - now;
         }
     }
