@@ -48,14 +48,15 @@ namespace Lorvolin.Scheduler.Tests
         }
 
         [Theory]
-        [InlineData(new int[0], 0)]
-        [InlineData(new[] { 0 }, 1)] // today excluded
-        public void Interval_AddsTheDaysToTheNextAllowedWeekday(int[] excluded, int days)
+        [InlineData(1, new int[0], 0)]
+        [InlineData(1, new[] { 0 }, 1)]  // today excluded
+        [InlineData(24, new[] { 1 }, 1)] // the interval ends tomorrow, which is excluded
+        public void Interval_AddsTheDaysToTheNextAllowedWeekday(int hours, int[] excluded, int days)
         {
             AwayFromMidnight();
-            var setting = new IntervalSchedulerSetting(Excluding(excluded)) { Interval = TimeSpan.FromHours(1) };
+            var setting = new IntervalSchedulerSetting(Excluding(excluded)) { Interval = TimeSpan.FromHours(hours) };
 
-            Assert.Equal(TimeSpan.FromHours(1) + TimeSpan.FromDays(days), setting.CalculateNext());
+            Assert.Equal(TimeSpan.FromHours(hours) + TimeSpan.FromDays(days), setting.CalculateNext());
         }
 
         [Theory]

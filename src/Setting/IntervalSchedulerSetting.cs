@@ -19,10 +19,10 @@ namespace Lorvolin.Scheduler.Setting
         public TimeSpan CalculateNext()
         {
             DateTime now = DateTime.Now;
-            int nowWeekValue = (int)now.DayOfWeek;
+            int nextWeekValue = (int)now.Add(Interval).DayOfWeek;
             WeekManager manager = new WeekManager(NotAllowWeeks);
-            // Today's day number is used as a lookup key, not as a flag.
-            int calDays = manager.CalculateDays((Week)nowWeekValue);
+            // The day number of the day the interval ends on is used as a lookup key, not as a flag.
+            int calDays = manager.CalculateDays((Week)nextWeekValue);
             // Example: with Interval at 1 hour and today excluded but tomorrow allowed, the result
             // is 1 day 1 hour.
             return Interval.Add(new TimeSpan(calDays, 0, 0, 0));
