@@ -41,6 +41,8 @@ namespace Lorvolin.Scheduler
             if (Status != SchedulerStatus.Stopped)
                 throw new Exception(string.Format(
                     "can not start the scheduler because the current status of Scheduler is {0}. ",Status));
+            if (settings.Count == 0)
+                throw new Exception("can not start the scheduler because it has no setting. ");
             Settings = settings;
             _workThread = new Thread(doWork);
             // Status is set before the thread starts, so the worker never sees Stopped.
@@ -52,6 +54,8 @@ namespace Lorvolin.Scheduler
             if (Status != SchedulerStatus.Stopped)
                 throw new Exception(string.Format(
                     "can not start the scheduler because the current status of Scheduler is {0}. ", Status));
+            if (setting.Count == 0)
+                throw new Exception("can not start the scheduler because it has no setting. ");
             TaskManager = taskManager;
             Settings = setting;
             IsSyncRunTask = isSyncRunTask;

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace Lorvolin.Scheduler.Setting
@@ -37,6 +38,8 @@ namespace Lorvolin.Scheduler.Setting
         /// </summary>
         public int CalculateDays(Week week)
         {
+            if (_allowWeekDict.Count == 0)
+                throw new Exception("can not find an allowed weekday because every weekday is excluded. ");
             int weekValue = (int)week;
             int calDays = 0;
             while (true)
