@@ -49,7 +49,7 @@ namespace Lorvolin.Scheduler.Tests
 
         [Theory]
         [InlineData(1, new int[0], 0)]
-        [InlineData(1, new[] { 0 }, 1)]  // today excluded
+        [InlineData(0, new[] { 0 }, 1)]  // today excluded
         [InlineData(24, new[] { 1 }, 1)] // the interval ends tomorrow, which is excluded
         public void Interval_AddsTheDaysToTheNextAllowedWeekday(int hours, int[] excluded, int days)
         {
