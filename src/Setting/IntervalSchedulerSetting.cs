@@ -23,8 +23,8 @@ namespace Lorvolin.Scheduler.Setting
             WeekManager manager = new WeekManager(NotAllowWeeks);
             // The day number of the day the interval ends on is used as a lookup key, not as a flag.
             int calDays = manager.CalculateDays((Week)nextWeekValue);
-            // Example: with Interval at 1 hour and today excluded but tomorrow allowed, the result
-            // is 1 day 1 hour.
+            // Example: with Interval at 1 hour ending on an excluded day but the next day allowed,
+            // the result is 1 day 1 hour.
             return Interval.Add(new TimeSpan(calDays, 0, 0, 0));
         }
     }
