@@ -112,8 +112,7 @@ namespace Lorvolin.Scheduler
                     for (int i = 1; i < Settings.Count; i++)
                     {
                         _resetEvent.WaitOne();
-                        ISchedulerSetting item = Settings[i];
-                        TimeSpan span = item.CalculateNext();
+                        TimeSpan span = Settings[i].CalculateNext();
                         if (span < minSpan)
                             minSpan = span;
                     }

@@ -65,7 +65,7 @@ namespace Lorvolin.Scheduler.Tests
         [InlineData(Week.Monday, DayOfWeek.Sunday, 0)]
         public void WeekManager_CountsDaysToTheNextAllowedWeekday(Week notAllowed, DayOfWeek day, int days)
         {
-            Assert.Equal(days, new WeekManager(notAllowed).CalculateDays((Week)(int)day));
+            Assert.Equal(days, new WeekManager(notAllowed).CalculateDays((Week)day));
         }
     }
 }
